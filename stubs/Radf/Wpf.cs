@@ -146,9 +146,7 @@ namespace Spatial.RADF.WPF
 
 		public void OnEditUndo()
 		{
-			m_RedoSteps.Push(m_UndoSteps.Pop());
-			IsModified = true;
-			RadfDocCli.RefreshViews();
+			moveStep(m_UndoSteps, m_RedoSteps);
 		}
 
 		public bool CanEditRedo()
@@ -158,7 +156,12 @@ namespace Spatial.RADF.WPF
 
 		public void OnEditRedo()
 		{
-			m_UndoSteps.Push(m_RedoSteps.Pop());
+			moveStep(m_RedoSteps, m_UndoSteps);
+		}
+
+		void moveStep(System.Collections.Generic.Stack<string> from, System.Collections.Generic.Stack<string> to)
+		{
+			to.Push(from.Pop());
 			IsModified = true;
 			RadfDocCli.RefreshViews();
 		}
