@@ -1640,7 +1640,7 @@ namespace Spatial.RADF.Desktop
 
 				public void Execute(object parameter)
 				{
-					m_Parent.propertyGrid.Show();
+					m_Parent.propertyGridHost.Show();
 				}
 			}
 

@@ -1,5 +1,6 @@
 // Stand-in for AvalonDock 1.3, which is not served: a plain layout on standard WPF controls,
-// with panes as tab controls and contents as their tabs; nothing docks, floats or hides.
+// with panes as tab controls and contents as their tabs; nothing docks or floats. As in AvalonDock,
+// a content's tab has a context menu with "Hide", which takes it out of its pane until Show() puts it back.
 
 namespace AvalonDock
 {
@@ -37,6 +38,17 @@ namespace AvalonDock
 
 	public class DockableContent : System.Windows.Controls.TabItem
 	{
+		private System.Windows.Controls.ItemsControl m_ContainerPane;
+
+		public DockableContent()
+		{
+			System.Windows.Controls.MenuItem hideItem = new System.Windows.Controls.MenuItem();
+			hideItem.Header = "Hide";
+			hideItem.Click += delegate { Hide(); };
+			ContextMenu = new System.Windows.Controls.ContextMenu();
+			ContextMenu.Items.Add(hideItem);
+		}
+
 		public string Title
 		{
 			get { return Header as string; }
@@ -44,5 +56,24 @@ namespace AvalonDock
 		}
 
 		public DockableContentState State { get; set; }
+
+		public void Hide()
+		{
+			System.Windows.Controls.ItemsControl pane = System.Windows.Controls.ItemsControl.ItemsControlFromItemContainer(this);
+			if (pane != null)
+			{
+				m_ContainerPane = pane;
+				pane.Items.Remove(this);
+			}
+			State = DockableContentState.Hidden;
+		}
+
+		public void Show()
+		{
+			if (m_ContainerPane != null && !m_ContainerPane.Items.Contains(this))
+				m_ContainerPane.Items.Add(this);
+			IsSelected = true;
+			State = DockableContentState.Docked;
+		}
 	}
 }

@@ -49,7 +49,7 @@ namespace Spatial.RADF.WPF
 
 		public event System.EventHandler SelectedChanged;
 
-		// The AvalonDock stand-in never changes a content's State.
+		// Not raised: the main window's handler only reads State and does nothing with it.
 		public event System.EventHandler StateChanged
 		{
 			add { }
