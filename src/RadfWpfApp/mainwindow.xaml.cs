@@ -549,7 +549,7 @@ namespace Spatial.RADF.Desktop
 				Spatial.RADF.Core.IDocumentViewFacade docFacade = facadeManager.DocumentViewFacades[i];
 				if (docFacade is Spatial.RADF.WPF.DocumentViewFacade)
 				{
-					canClose = (docFacade as Spatial.RADF.WPF.DocumentViewFacade).Close();
+					canClose &= (docFacade as Spatial.RADF.WPF.DocumentViewFacade).Close();
 				}
 			}
 
