@@ -236,7 +236,7 @@ namespace Spatial.RADF.Desktop
 				if (facadeManager.CurrentFacade != null &&
 					(facadeManager.CurrentFacade as Spatial.RADF.WPF.DocumentViewFacade).RibbonTab != null)
 				{
-					(_mainRibbon as Microsoft.Windows.Controls.Ribbon.Ribbon).SelectedItem =
+					_mainRibbon.SelectedItem =
 						(facadeManager.CurrentFacade as Spatial.RADF.WPF.DocumentViewFacade).RibbonTab;
 				}
 
@@ -288,7 +288,7 @@ namespace Spatial.RADF.Desktop
 
 				if (docFacade != null)
 				{
-					index = (int)Spatial.RADF.Core.DocumentViewFacadeManager.Instance.GetFacadeIndex(docFacade);
+					index = Spatial.RADF.Core.DocumentViewFacadeManager.Instance.GetFacadeIndex(docFacade);
 				}
 			}
 			else if (countOfRemovedItems > 0 && countOfAddedItems == 0)  //last content is removed
@@ -495,13 +495,13 @@ namespace Spatial.RADF.Desktop
 								string value = token.Substring(digitPos, token.Length - digitPos);
 								if (paraPairs.Contains(key))
 								{
-									object pair = paraPairs[key];
+									TelsarexParaPair pair = (TelsarexParaPair)paraPairs[key];
 									for (int k = 0; k < columns.Count; k++)
 									{
-										if (columns[k]._header == ((TelsarexParaPair)pair)._argument)
+										if (columns[k]._header == pair._argument)
 										{
 											columns[k]._value[row] = value;
-											((TelsarexParaPair)pair)._value[row] = value;
+											pair._value[row] = value;
 										}
 									}
 								}
@@ -1018,7 +1018,7 @@ namespace Spatial.RADF.Desktop
 						if (parameter is Microsoft.Windows.Controls.Ribbon.RibbonToggleButton)
 						{
 							bool bStatus = RadfCommandStatus.IsStatusOn();
-							((Microsoft.Windows.Controls.Ribbon.RibbonToggleButton)parameter).IsChecked = new bool?(bStatus);
+							((Microsoft.Windows.Controls.Ribbon.RibbonToggleButton)parameter).IsChecked = bStatus;
 						}
 					}
 					return bExcutable;
@@ -1659,7 +1659,7 @@ namespace Spatial.RADF.Desktop
 					bool bExcutable = RadfCommandStatus.IsStatusExacutable();
 					bool bStatus = RadfCommandStatus.IsStatusOn();
 					
-					m_Parent.btnPerspectiveMode.IsChecked = new bool?(bStatus);
+					m_Parent.btnPerspectiveMode.IsChecked = bStatus;
 					
 					return bExcutable;
 				}
