@@ -355,8 +355,6 @@ namespace Spatial.RADF.Desktop
 				//refresh current rendering mode in case it is changed by commands.
 				view3DSetting.RenderingMode = currentFacade.radfView.GetRenderingMode();
 
-				Spatial.RADF.WPF.ViewRenderingModeType currentRenderingMode = view3DSetting.RenderingMode;
-
 				if (view3DSetting.IsDisplayWorkPlane)
 				{
 					btnDisplayWorldPlane.IsChecked = true;
@@ -1074,8 +1072,6 @@ namespace Spatial.RADF.Desktop
 					if (m_Parent.facadeManager.CurrentFacade == null)
 						return;
 
-					Spatial.RADF.Core.IDocumentViewFacade facade = m_Parent.facadeManager.CurrentFacade;
-
 					radf_cli.RadfUtilityCli.RunCommand("cmd_onoff_cutting_plane");
 
 					m_Parent.updateRibbonState();
@@ -1120,9 +1116,7 @@ namespace Spatial.RADF.Desktop
 					if (m_Parent.facadeManager.CurrentFacade == null)
 						return;
 
-					Spatial.RADF.Core.IDocumentViewFacade facade = m_Parent.facadeManager.CurrentFacade;
-
-					(facade as Spatial.RADF.WPF.DocumentViewFacade).radfView.SetViewMode(m_CameraDirection);
+					(m_Parent.facadeManager.CurrentFacade as Spatial.RADF.WPF.DocumentViewFacade).radfView.SetViewMode(m_CameraDirection);
 
 				}
 			}
@@ -1165,9 +1159,7 @@ namespace Spatial.RADF.Desktop
 					if (m_Parent.facadeManager.CurrentFacade == null)
 						return;
 
-					Spatial.RADF.Core.IDocumentViewFacade facade = m_Parent.facadeManager.CurrentFacade;
-
-					Spatial.RADF.WPF.DocumentViewFacade currentFacade = facade as Spatial.RADF.WPF.DocumentViewFacade;
+					Spatial.RADF.WPF.DocumentViewFacade currentFacade = m_Parent.facadeManager.CurrentFacade as Spatial.RADF.WPF.DocumentViewFacade;
 					if (currentFacade != null)
 					{
 						currentFacade.radfView.DisplayWorkPlane();
@@ -1228,17 +1220,16 @@ namespace Spatial.RADF.Desktop
 							//Process
 							if (outFileNameExt == ".radfpart")
 							{
-								Spatial.RADF.WPF.DocumentViewFacade newFacade = m_Parent.create3DWindow("Part", true, docContainer.DocumentViewContainerId) as Spatial.RADF.WPF.DocumentViewFacade;
+								m_Parent.create3DWindow("Part", true, docContainer.DocumentViewContainerId);
 							}
 							else if (outFileNameExt == ".radfassembly")
 							{
-								Spatial.RADF.WPF.DocumentViewFacade newFacade = m_Parent.create3DWindow("Assembly", true, docContainer.DocumentViewContainerId) as Spatial.RADF.WPF.DocumentViewFacade;
+								m_Parent.create3DWindow("Assembly", true, docContainer.DocumentViewContainerId);
 							}
 							else if (outFileNameExt == ".radf2d")
 							{
-								Spatial.RADF.WPF.DocumentViewFacade newFacade = m_Parent.create3DWindow("2D", true, docContainer.DocumentViewContainerId) as Spatial.RADF.WPF.DocumentViewFacade;
-								Spatial.RADF.Core.IDocumentViewFacade facade = m_Parent.facadeManager.CurrentFacade;
-								Spatial.RADF.WPF.DocumentViewFacade currentFacade = facade as Spatial.RADF.WPF.DocumentViewFacade;
+								m_Parent.create3DWindow("2D", true, docContainer.DocumentViewContainerId);
+								Spatial.RADF.WPF.DocumentViewFacade currentFacade = m_Parent.facadeManager.CurrentFacade as Spatial.RADF.WPF.DocumentViewFacade;
 								if (currentFacade != null && currentFacade.radfDoc != null)
 								{
 									currentFacade.radfView.SetRenderingMode("2ddocument");
@@ -1702,8 +1693,7 @@ namespace Spatial.RADF.Desktop
 
 				public void Execute(object parameter)
 				{
-	                string _filename = null;
-	                _filename = "test";
+	                string _filename = "test";
 
 	                if (m_Parent.eventsEnabled == false)
 	                    return;
@@ -1727,11 +1717,11 @@ namespace Spatial.RADF.Desktop
 	                //Process
 	                if (outFileNameExt == ".radfpart")
 	                {
-	                    Spatial.RADF.WPF.DocumentViewFacade newFacade = m_Parent.create3DWindow("Part", true, docContainer.DocumentViewContainerId) as Spatial.RADF.WPF.DocumentViewFacade;
+	                    m_Parent.create3DWindow("Part", true, docContainer.DocumentViewContainerId);
 	                }
 	                else if (outFileNameExt == ".radfassembly")
 	                {
-	                    Spatial.RADF.WPF.DocumentViewFacade newFacade = m_Parent.create3DWindow("Assembly", true, docContainer.DocumentViewContainerId) as Spatial.RADF.WPF.DocumentViewFacade;
+	                    m_Parent.create3DWindow("Assembly", true, docContainer.DocumentViewContainerId);
 	                }
 	                else
 	                {
